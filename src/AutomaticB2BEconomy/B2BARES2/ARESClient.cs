@@ -129,7 +129,7 @@ namespace Avalanche.B2B.ARES {
 
     // https://ares.gov.cz/swagger-ui/
 
-    private const string APIBaseUrl = "https://ares.gov.cz/ekonomicke-subjekty-v-be/rest/";
+    private static string APIBaseUrl => System.Environment.GetEnvironmentVariable("ARES_API_URL") ?? "https://ares.gov.cz/ekonomicke-subjekty-v-be/rest/";
     private Newtonsoft.Json.JsonSerializer JsonSerializer = Newtonsoft.Json.JsonSerializer.Create();
 
     /// <summary>
