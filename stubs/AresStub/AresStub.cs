@@ -19,7 +19,7 @@ public static class AresStub {
   /// </summary>
   /// <param name="prefix">URL prefix to listen on, e.g. http://127.0.0.1:5080/</param>
   /// <param name="dataFile">Path of the JSON data file</param>
-  public static HttpListener Start(string prefix, string dataFile) {
+  public static void Start(string prefix, string dataFile) {
     var data = JObject.Parse(File.ReadAllText(dataFile));
     var basePath = new System.Uri(prefix).AbsolutePath;
     var listener = new HttpListener();
@@ -32,7 +32,6 @@ public static class AresStub {
         AresStub.Respond(context.Response, AresStub.Answer(data, context.Request.HttpMethod, route, context.Request.InputStream));
       }
     });
-    return listener;
   }
 
   /// <summary>
