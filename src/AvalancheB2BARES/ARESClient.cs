@@ -215,16 +215,14 @@ namespace Avalanche.B2B.ARES {
         zdrojCiselniku = zdroj,
         kodCiselniku = kod,
       };
-      string requestJson = string.Empty;
-      string responseText = string.Empty;
       using var webClient = new WebClient();
       using var stringWriter = new StringWriter();
       using var jsonWriter = new JsonTextWriter(stringWriter);
       this.JsonSerializer.Serialize(jsonWriter, requestContract);
-      requestJson = stringWriter.ToString();
+      var requestJson = stringWriter.ToString();
       webClient.Encoding = System.Text.Encoding.UTF8;
       webClient.Headers[HttpRequestHeader.ContentType] = "application/json";
-      responseText = webClient.UploadString(url, requestJson);
+      var responseText = webClient.UploadString(url, requestJson);
       using var stringReader = new StringReader(responseText);
       using var jsonReader = new JsonTextReader(stringReader);
       var deserialized = this.JsonSerializer.Deserialize<CiselnikyNazevnikSeznam>(jsonReader);
@@ -246,16 +244,14 @@ namespace Avalanche.B2B.ARES {
         zdrojCiselniku = zdroj,
         kodCiselniku = kod,
       };
-      string requestJson = string.Empty;
-      string responseText = string.Empty;
       using var webClient = new WebClient();
       using var stringWriter = new StringWriter();
       using var jsonWriter = new JsonTextWriter(stringWriter);
       this.JsonSerializer.Serialize(jsonWriter, requestContract);
-      requestJson = stringWriter.ToString();
+      var requestJson = stringWriter.ToString();
       webClient.Encoding = System.Text.Encoding.UTF8;
       webClient.Headers[HttpRequestHeader.ContentType] = "application/json";
-      responseText = await webClient.UploadStringTaskAsync(url, requestJson);
+      var responseText = await webClient.UploadStringTaskAsync(url, requestJson);
       using var stringReader = new StringReader(responseText);
       using var jsonReader = new JsonTextReader(stringReader);
       var deserialized = this.JsonSerializer.Deserialize<CiselnikyNazevnikSeznam>(jsonReader);
