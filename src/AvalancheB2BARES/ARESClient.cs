@@ -40,7 +40,7 @@ namespace Avalanche.B2B.ARES {
         var primarniZivnost = primarniZaznamRzp?.zivnosti?.FirstOrDefault(i => !i.datumZaniku.HasValue);
         var predmetPodnikaniRzp = primarniZivnost?.predmetPodnikani ?? string.Empty;
         var oborCinnostiRzp = primarniZivnost?.oboryCinnosti?.Where(i => !i.platnostDo.HasValue)?.Select(i => i.oborNazev) ?? System.Array.Empty<string>();
-        var result = new CompanyInfo {
+        return new CompanyInfo {
           Name = ekonomickySubjekt.obchodniJmeno ?? string.Empty,
           NumID = ekonomickySubjekt.ico ?? string.Empty,
           NumTax = ekonomickySubjekt.dic ?? string.Empty,
@@ -62,7 +62,6 @@ namespace Avalanche.B2B.ARES {
               ? string.Join(System.Environment.NewLine, predmetCinnostiVr.Union(predmetPodnikaniVr))
               : predmetPodnikaniRzp,
         };
-        return result;
       } catch (WebException ex) when (ex.Response is HttpWebResponse response && response.StatusCode == HttpStatusCode.NotFound) {
         return null;
       }
@@ -99,7 +98,7 @@ namespace Avalanche.B2B.ARES {
         var primarniZivnost = primarniZaznamRzp?.zivnosti?.FirstOrDefault(i => !i.datumZaniku.HasValue);
         var predmetPodnikaniRzp = primarniZivnost?.predmetPodnikani ?? string.Empty;
         var oborCinnostiRzp = primarniZivnost?.oboryCinnosti?.Where(i => !i.platnostDo.HasValue)?.Select(i => i.oborNazev) ?? System.Array.Empty<string>();
-        var result = new CompanyInfo {
+        return new CompanyInfo {
           Name = ekonomickySubjekt.obchodniJmeno ?? string.Empty,
           NumID = ekonomickySubjekt.ico ?? string.Empty,
           NumTax = ekonomickySubjekt.dic ?? string.Empty,
@@ -121,7 +120,6 @@ namespace Avalanche.B2B.ARES {
               ? string.Join(System.Environment.NewLine, predmetCinnostiVr.Union(predmetPodnikaniVr))
               : predmetPodnikaniRzp,
         };
-        return result;
       } catch (WebException ex) when (ex.Response is HttpWebResponse response && response.StatusCode == HttpStatusCode.NotFound) {
         return null;
       }
@@ -180,8 +178,7 @@ namespace Avalanche.B2B.ARES {
         using var stream = await webClient.OpenReadTaskAsync(url);
         using var streamReader = new StreamReader(stream);
         using var jsonReader = new JsonTextReader(streamReader);
-        var deserialized = this.JsonSerializer.Deserialize<T>(jsonReader);
-        return deserialized;
+        return this.JsonSerializer.Deserialize<T>(jsonReader);
       } catch (WebException ex) when (ex.Response is HttpWebResponse response && response.StatusCode == HttpStatusCode.NotFound && ignoreException) {
         return default(T);
       }
@@ -193,8 +190,7 @@ namespace Avalanche.B2B.ARES {
         using var stream = webClient.OpenRead(url);
         using var streamReader = new StreamReader(stream);
         using var jsonReader = new JsonTextReader(streamReader);
-        var deserialized = this.JsonSerializer.Deserialize<T>(jsonReader);
-        return deserialized;
+        return this.JsonSerializer.Deserialize<T>(jsonReader);
       } catch (WebException ex) when (ex.Response is HttpWebResponse response && response.StatusCode == HttpStatusCode.NotFound && ignoreException) {
         return default(T);
       }
